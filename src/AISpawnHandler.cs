@@ -80,12 +80,15 @@ public class AISpawnHandler : MonoBehaviour {
 
 
 	/// <summary>
-	/// The level counts as complete as soon as any pooled enemy is inactive.
+	/// The level counts as complete only when no pooled enemy is active.
 	/// </summary>
 	public void CheckForLevelComplete() {
-		if(IsAnyAIActive(out _availableAIIndex) == false) {
-			GameManager.instance.OnLevelCompleted();
+		foreach(Strike_AI _ai in _allEnemyies) {
+			if(_ai.gameObject.activeInHierarchy) {
+				return;
+			}
 		}
+		GameManager.instance.OnLevelCompleted();
 	}
 
 

@@ -696,8 +696,8 @@ public class GameManager : MonoBehaviour {
 		// The check runs before the unlock is saved, so the bonus is offered only the first time a
 		// level opens.
 		GameData.SetLevelUnlockTo ("true", currentLevel);
-		UnlockTankAndPower ();
 		GameData.SetLevel (currentLevel);
+		UnlockTankAndPower ();
 	}
 	void UnlockTankAndPower()
 	{

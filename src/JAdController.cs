@@ -251,7 +251,7 @@ public class JAdController : MonoBehaviour
 		}
 	}
 
-	private void showmv()
+	private void Showmv()
 	{
 		currentTime = timeToU - (Time.time - previousTimeu);
 		if (currentTime <= 0)

@@ -51,13 +51,13 @@ public class Strick_Player : MonoBehaviour
     public int GetUpgradeCost()
     {
         if (!CanUpgradable()) return 0;
-        return upgradeCost[currentUpgarde + 1];
+        return upgradeCost[currentUpgarde];
     }
 
     public int GetRepairCost()
     {
         if (!CanUpgradable()) return 0;
-        return repairCost[currentUpgarde + 1];
+        return repairCost[currentUpgarde];
     }
 
     public void OnSell()
