@@ -165,10 +165,9 @@ public class JFacebook : MonoBehaviour
 
 			IsUserInfoLoaded = true;
 
-			// Loads the square image but reads the large one, so the sprite holds whatever large
-			// texture is already cached.
+			// Loads the square image and reads that same size back.
 			SPFacebook.Instance.userInfo.LoadProfileImage(FB_ProfileImageSize.square);
-			Texture2D playerPitc = SPFacebook.Instance.userInfo.GetProfileImage(FB_ProfileImageSize.large);
+			Texture2D playerPitc = SPFacebook.Instance.userInfo.GetProfileImage(FB_ProfileImageSize.square);
 
 			ConvertTextureToSprite (playerPitc, out _UserProfileImage);
 			return;

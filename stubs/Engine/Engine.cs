@@ -331,7 +331,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized || f.IsInitOnly && !engine) continue;
+					if (f.IsInitOnly && !engine) continue;
 					object v = Copy(f.GetValue(from), map);
 					if (v != Skip) f.SetValue(to, v);
 				}
