@@ -25,6 +25,9 @@ namespace UnityEngine
 		static bool building;
 		internal static double time;
 		internal static int frame;
+		static bool inFrame;
+		/// <summary>The frame that a wait counts from: outside a frame (a call from the start or a test), the one before the next.</summary>
+		internal static int Now => inFrame ? frame : frame - 1;
 		internal static float timeScale = 1;
 		public const float FrameTime = 1f / 30;
 
@@ -61,7 +64,7 @@ namespace UnityEngine
 		}
 		public static void Key(KeyCode key, bool down) => (down ? Input.keysDown : Input.keysUp).Add(key);
 		/// <summary>Runs the action in the next frame.</summary>
-		public static void Later(Action action) => laters.Add(new Pending { action = action, frame = frame });
+		public static void Later(Action action) => laters.Add(new Pending { action = action, frame = Now });
 		/// <summary>Runs ceil(seconds * 30) frames, at least one, whatever the time scale.</summary>
 		public static void Run(float seconds)
 		{
@@ -76,7 +79,7 @@ namespace UnityEngine
 			foreach (var r in resources.Values) r.destroyed = true;
 			objects.Clear(); byType.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); laters.Clear();
 			pendingStarts.Clear(); contacts.Clear(); scenes.Clear(); resources.Clear();
-			pendingScene = null; SceneName = null; QuitRequested = false; building = false;
+			pendingScene = null; SceneName = null; QuitRequested = false; building = inFrame = false;
 			time = 0; frame = 0; timeScale = 1;
 			Input.Clear();
 			Random.rng = new System.Random(1);
@@ -98,6 +101,7 @@ namespace UnityEngine
 		/// <summary>One frame: Starts, trigger contacts, Updates, coroutines and Invokes, destroys, a scene load.</summary>
 		public static void Frame()
 		{
+			inFrame = true;
 			Time.deltaTime = FrameTime * timeScale;
 			while (pendingStarts.Count > 0)
 			{
@@ -123,12 +127,17 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 			foreach (var p in Due(invokes))
 				if (!p.owner.destroyed) Call(p.owner, p.method, null);
-			foreach (var p in Due(laters)) p.action();
+			foreach (var p in Due(laters))
+			{
+				try { p.action(); }
+				catch (Exception e) { Debug.LogException(e); }
+			}
 			foreach (var p in Due(destroys)) DestroyNow(p.obj);
 			DoPendingLoad();
 			Input.Clear();
 			time += Time.deltaTime;
 			frame++;
+			inFrame = false;
 		}
 		static List<Pending> Due(List<Pending> list)
 		{
@@ -156,7 +165,7 @@ namespace UnityEngine
 				catch (Exception e) { Debug.LogException(e); more = false; }
 				if (!more || c.done) { c.done = true; return; }
 				object y = c.routine.Current;
-				c.frame = frame;
+				c.frame = Now;
 				c.until = double.MinValue;
 				if (y is Coroutine inner) { if (inner.done) continue; c.waitOn = inner; return; }
 				if (y is WWW) continue;
@@ -258,7 +267,7 @@ namespace UnityEngine
 
 		internal static void DestroyLater(Object obj, float t)
 		{
-			if (obj) destroys.Add(new Pending { obj = obj, at = t < 0 ? double.MinValue : time + t, frame = t < 0 ? -1 : frame });
+			if (obj) destroys.Add(new Pending { obj = obj, at = t < 0 ? double.MinValue : time + t, frame = t < 0 ? -1 : Now });
 		}
 		static void DestroyNow(Object obj)
 		{

@@ -176,7 +176,7 @@ namespace UnityEngine
 			foreach (var c in Engine.coroutines)
 				if (c.owner == (object)this) c.done = true;
 		}
-		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Engine.time + time, frame = Engine.frame });
+		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Engine.time + time, frame = Engine.Now });
 	}
 
 	public class YieldInstruction { }
