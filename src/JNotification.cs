@@ -87,9 +87,8 @@ public class JNotification : MonoBehaviour {
 		if (!NotificationOnOff.IsNotification())
 			return;
 
-		// The returned id only overwrites the parameter, so the requested id is not used and
-		// LastNotificationId stays unchanged.
-		id =  UM_NotificationController.Instance.ScheduleLocalNotification(Application.productName, msg,_seconds);
+		// The controller gives the id, not the one requested; it is kept for CancleLastNotification.
+		LastNotificationId =  UM_NotificationController.Instance.ScheduleLocalNotification(Application.productName, msg,_seconds);
 	}
 
 	/// <summary>
