@@ -417,5 +417,4 @@ public class GameTests
             Assert.Equal(gems + bonus, Gems);
         }
     }
-
 }
