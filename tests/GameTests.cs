@@ -36,20 +36,6 @@ public class GameTests
         do { Kill(); Host.Wait(Math.Clamp(AI.startTime_Spawn + 30.05f - Time.time, 0.04f, 3)); } while (AI.startSpawn);
     }
 
-    // Play.ToLevel with progress saved first (unlocks, gems).
-    static void ToLevel(int level, Action saved)
-    {
-        Play.Start(false);
-        saved();
-        GameData.SetLevelUnlockTo("true", level);
-        GameData.SetLevel(level);
-        Host.Wait(4.5f);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
-        Host.Press("fightBtn");
-        Host.Wait(3.5f);
-    }
-
     static void PlaceTank(int slot)
     {
         Host.Press("tanksUnlockBtn1");
@@ -59,7 +45,7 @@ public class GameTests
     [Fact]
     public void Job08_LevelStart()
     {
-        ToLevel(1, () => GameData.SetTankiUnlockTo("true", 2));
+        Play.ToLevel(1, saved: () => GameData.SetTankiUnlockTo("true", 2));
         Assert.Equal("InGame", Engine.SceneName);
         Assert.True(Play.Active("levelHandler1"));
         Assert.False(Play.Active("levelHandler2"));
@@ -202,7 +188,7 @@ public class GameTests
     [Fact]
     public void Job13_TankMenu()
     {
-        ToLevel(2, () => GameData.SetGems(100));
+        Play.ToLevel(2, saved: () => GameData.SetGems(100));
         PlaceTank(2);
         var tank = Of<Strick_Player>("tanks1(Clone)");
         Host.Tap("tanks1(Clone)");
@@ -253,7 +239,7 @@ public class GameTests
         Play.ToLevel(2);
         Host.Press("powerLockBtn");
         Assert.Equal(1, Play.Index("popUp_tankisLock"));
-        ToLevel(2, () => { GameData.SetPowerUnlockTo("true", 1); GameData.SetGems(100); });
+        Play.ToLevel(2, saved: () => { GameData.SetPowerUnlockTo("true", 1); GameData.SetGems(100); });
         Assert.True(Play.Active("powerUnlockBtn"));
         Host.Wait(5);
         var foe = Alive.OrderBy(e => e.transform.position.x).Last();
@@ -377,7 +363,7 @@ public class GameTests
     [Fact]
     public void Rules_Job17_CompleteWhenNoneLeft_ThirdTankLostCostsStar()
     {
-        ToLevel(5, () => GameData.SetGems(100));
+        Play.ToLevel(5, saved: () => GameData.SetGems(100));
         var slot = Of<TankSlot>("allTankSlot4");
         for (int i = 0; i < 3; i++)
         {

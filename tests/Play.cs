@@ -33,10 +33,12 @@ static class Play
         Host.Wait(6);
     }
 
-    // Level selection at that level (unlocked first when asked), then fight: the level is loaded.
-    public static void ToLevel(int level, bool feed = false, bool unlock = true)
+    // Level selection at that level (unlocked first when asked, after any progress saved), then
+    // fight: the level is loaded.
+    public static void ToLevel(int level, bool feed = false, bool unlock = true, Action saved = null)
     {
         Start(feed);
+        saved?.Invoke();
         if (unlock) GameData.SetLevelUnlockTo("true", level);
         GameData.SetLevel(level);
         Host.Wait(4.5f);
