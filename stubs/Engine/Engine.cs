@@ -207,11 +207,11 @@ namespace UnityEngine
 			if (!byType.TryGetValue(c.GetType(), out var list)) byType[c.GetType()] = list = new List<Component>();
 			if (add) list.Add(c); else list.Remove(c);
 		}
-		internal static IEnumerable<T> All<T>() where T : Component
+		internal static IEnumerable<T> All<T>() where T : Object
 		{
 			foreach (var pair in byType)
 				if (typeof(T).IsAssignableFrom(pair.Key))
-					foreach (var c in pair.Value) yield return (T)c;
+					foreach (var c in pair.Value) yield return (T)(Object)c;
 		}
 
 		/// <summary>Brings the scripts of the object and its children in line with their active and enabled state.</summary>

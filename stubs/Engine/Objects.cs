@@ -39,10 +39,8 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var found = new List<T>();
-			foreach (var pair in Engine.byType)
-				if (typeof(T).IsAssignableFrom(pair.Key))
-					foreach (var c in pair.Value)
-						if (c.gameObject.activeInHierarchy) found.Add((T)(Object)c);
+			foreach (var t in Engine.All<T>())
+				if (((Component)(Object)t).gameObject.activeInHierarchy) found.Add(t);
 			return found.ToArray();
 		}
 	}
