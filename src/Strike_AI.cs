@@ -122,9 +122,6 @@ public class Strike_AI : MonoBehaviour {
 	}
 
 	void Play(AIAnimator.AnimationType type) {
-		if(_animator == null) {
-			_animator = GetComponent<AIAnimator>();
-		}
 		if(_animator) {
 			_animator._AnimType = type;
 			_animator.Animate();
@@ -172,9 +169,6 @@ public class Strike_AI : MonoBehaviour {
 		_generator = null;
 		_path = currentPath._path[0].transform;
 		_pathIndex = 0;
-		if(_animator == null) {
-			_animator = GetComponent<AIAnimator>();
-		}
 		_animator.ResetProperties();
 	}
 }
