@@ -11,15 +11,7 @@ public class MenuTests
 {
     static string Text(string name) => Host.Find(name).GetComponent<Text>().text;
     static string Sprite(string name) => Host.Find(name).GetComponent<Image>().sprite.name;
-    static string Out(string button) => Play.Output(() => Host.Press(button));
     static float Y(string name) => Host.Find(name).transform.localPosition.y;
-
-    static void ToLevelSelection(bool feed = false)
-    {
-        Play.ToMenu(feed);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
-    }
 
     [Fact]
     public void Job1_SplashThenMenu_WithFeed()
@@ -62,12 +54,11 @@ public class MenuTests
     [Fact]
     public void Job2_LevelSelection_BrowsesLevels1To15()
     {
-        Play.Start(false);
-        GameData.SetLevelUnlockTo("true", 3);
-        GameData.SetLevelUnlockTo("false", 1);    // level 1 stays open whatever is saved
-        Host.Wait(4.5f);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
+        Play.ToLevelSelection(saved: () =>
+        {
+            GameData.SetLevelUnlockTo("true", 3);
+            GameData.SetLevelUnlockTo("false", 1);    // level 1 stays open whatever is saved
+        });
         Assert.Equal("Level 1", Text("levelText"));
         Assert.True(Play.Active("levelObj1"));
         Assert.False(Play.Active("preLevelBtn"));
@@ -91,11 +82,7 @@ public class MenuTests
     [Fact]
     public void Job3_Fight_LoadingThenInGameAtThatLevel()
     {
-        Play.Start(false);
-        GameData.SetLevelUnlockTo("true", 3);
-        Host.Wait(4.5f);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
+        Play.ToLevelSelection(saved: () => GameData.SetLevelUnlockTo("true", 3));
         Host.Press("nexLevelBtn");
         Assert.Throws<ArgumentException>(() => Host.Press("fightBtn"));   // locked: no fight
         Host.Press("nexLevelBtn");
@@ -117,7 +104,7 @@ public class MenuTests
     [Fact]
     public void Job4_UnlockLevelByVideo()
     {
-        ToLevelSelection();
+        Play.ToLevelSelection();
         Host.Press("nexLevelBtn");
         Host.Press("levelLockBtn");
         Assert.Equal(1, Play.Index("msg_itsLock"));
@@ -206,7 +193,7 @@ public class MenuTests
     [Fact]
     public void Job6_BackKey_PopupFirstThenPagesThenExit()
     {
-        ToLevelSelection();
+        Play.ToLevelSelection();
         Host.Press("nexLevelBtn");
         Host.Press("levelLockBtn");
         Host.Key("Escape");
@@ -233,7 +220,7 @@ public class MenuTests
         Assert.Equal(1, Play.Index("Title"));
         Host.Key("Escape");
         Host.Wait(0.5f);
-        Assert.Contains("Application.Quit", Out("OnYesToExitGame"));
+        Assert.Contains("Application.Quit", Play.Out("OnYesToExitGame"));
         Assert.True(Engine.QuitRequested);
     }
 
@@ -245,16 +232,16 @@ public class MenuTests
         Assert.True(Play.Active("moreGameContent0"));
         Assert.True(Play.Active("MoreGame4"));
         Host.Press("moreGameContent0Close");
-        Assert.Contains("OpenURL market://details?id=com.example.towerdefence", Out("OnRate"));
-        Assert.Contains("[social] post: Tower Defence", Out("OnShare"));
-        Assert.Contains("[gameservices] connected", Out("OnLeadBoard"));   // signs in first
-        Assert.Contains("[gameservices] leaderboards shown", Out("OnLeadBoard"));
-        Assert.Contains("[gameservices] achievements shown", Out("OnAch"));
-        var like = Out("OnLikeFB");
+        Assert.Contains("OpenURL market://details?id=com.example.towerdefence", Play.Out("OnRate"));
+        Assert.Contains("[social] post: Tower Defence", Play.Out("OnShare"));
+        Assert.Contains("[gameservices] connected", Play.Out("OnLeadBoard"));   // signs in first
+        Assert.Contains("[gameservices] leaderboards shown", Play.Out("OnLeadBoard"));
+        Assert.Contains("[gameservices] achievements shown", Play.Out("OnAch"));
+        var like = Play.Out("OnLikeFB");
         Assert.Contains("[analytics] social hit: like facebook /Button", like);
         Assert.Contains("OpenURL https://studio.example/", like);
-        Assert.Contains("[billing] products retrieved: 1", Out("noAdsButton"));
-        Assert.Contains("[billing] purchase noadspack: unpaid", Out("noAdsButton"));
+        Assert.Contains("[billing] products retrieved: 1", Play.Out("noAdsButton"));
+        Assert.Contains("[billing] purchase noadspack: unpaid", Play.Out("noAdsButton"));
         Assert.Equal(0, PlayerPrefs.GetInt("NoAds"));
         Assert.True(Play.Active("noAdsButton"));
     }
@@ -263,11 +250,7 @@ public class MenuTests
     [Fact]
     public void Job2_3_Rules_LastLevelReopens_LockedFightInert()
     {
-        Play.Start(false);
-        GameData.SetLevel(15);
-        Host.Wait(4.5f);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
+        Play.ToLevelSelection(saved: () => GameData.SetLevel(15));
         Assert.Equal("Level 15", Text("levelText"));
         Assert.False(Play.Active("nexLevelBtn"));
         Assert.True(Play.Active("levelLockBtn"));
@@ -282,7 +265,7 @@ public class MenuTests
     public void Job7_Rules_MoreGamesWithoutFeed_OpensStorePage()
     {
         Play.ToMenu(false);
-        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=mellanex", Out("OnMoreGame"));
+        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=mellanex", Play.Out("OnMoreGame"));
         Assert.False(Play.Active("moreGameContent0"));
     }
 }

@@ -33,17 +33,26 @@ static class Play
         Host.Wait(6);
     }
 
+    // The menu, with any progress saved first, then level selection opened.
+    public static void ToLevelSelection(bool feed = false, Action saved = null)
+    {
+        Start(feed);
+        saved?.Invoke();
+        Host.Wait(4.5f);
+        Host.Press("PlayAtMenu");
+        Host.Wait(0.5f);
+    }
+
     // Level selection at that level (unlocked first when asked, after any progress saved), then
     // fight: the level is loaded.
     public static void ToLevel(int level, bool feed = false, bool unlock = true, Action saved = null)
     {
-        Start(feed);
-        saved?.Invoke();
-        if (unlock) GameData.SetLevelUnlockTo("true", level);
-        GameData.SetLevel(level);
-        Host.Wait(4.5f);
-        Host.Press("PlayAtMenu");
-        Host.Wait(0.5f);
+        ToLevelSelection(feed, () =>
+        {
+            saved?.Invoke();
+            if (unlock) GameData.SetLevelUnlockTo("true", level);
+            GameData.SetLevel(level);
+        });
         Host.Press("fightBtn");
         Host.Wait(3.5f);
     }
@@ -51,6 +60,9 @@ static class Play
     public static int Index(string name) => Host.Find(name).GetComponent<Animator>().GetInteger("Index");
 
     public static bool Active(string name) => Host.Find(name) != null && Host.Find(name).activeInHierarchy;
+
+    // What is printed while these buttons are pressed in turn.
+    public static string Out(params string[] buttons) => Output(() => { foreach (var b in buttons) Host.Press(b); });
 
     // What the game and the stand-ins print while the action runs.
     public static string Output(Action action)

@@ -11,8 +11,6 @@ public class ServicesTests
 {
     const string Store = "OpenURL market://details?id=com.example.";
 
-    static string Out(params string[] buttons) => Play.Output(() => { foreach (var b in buttons) Host.Press(b); });
-
     static string Run(float seconds, params string[] buttons) =>
         Play.Output(() => { foreach (var b in buttons) Host.Press(b); Host.Wait(seconds); });
 
@@ -38,8 +36,8 @@ public class ServicesTests
     {
         Play.ToMenu();
         Assert.True(Play.Active("bigAd"));
-        Assert.Contains(Store + "game", Out("bigAdPic"));
-        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=mellanex", Out("OnCloseBigAd"));
+        Assert.Contains(Store + "game", Play.Out("bigAdPic"));
+        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=mellanex", Play.Out("OnCloseBigAd"));
         Assert.True(Play.Active("bigAd"));
         Host.Press("OnCloseBigAd");
         Assert.False(Play.Active("bigAd"));
@@ -47,13 +45,13 @@ public class ServicesTests
         Host.Press("OnMoreGame");
         Assert.True(Play.Active("moreGameContent0"));
         Assert.All(new[] { 1, 2, 3, 4 }, i => Assert.True(Play.Active("MoreGame" + i)));
-        Assert.Contains(Store + "game3", Out("MoreGame3"));
+        Assert.Contains(Store + "game3", Play.Out("MoreGame3"));
         Host.Press("moreGameContent0Close");
         Assert.False(Play.Active("moreGameContent0"));
 
         JAllCalls.instance.ShowCSmallBanner();
         Assert.True(Play.Active("smallAd"));
-        Assert.Contains(Store + "game", Out("adPic"));
+        Assert.Contains(Store + "game", Play.Out("adPic"));
 
         Host.Key("Escape");
         Host.Wait(0.5f);
@@ -62,16 +60,16 @@ public class ServicesTests
         Assert.True(Play.Active("exitPageInfoContent0"));
         Host.Press("OnShowInfoExitPage");
         Assert.False(Play.Active("exitPageInfoContent0"));
-        Assert.Contains(Store + "game2", Out("exitSprite"));
-        Assert.Contains(Store + "game1", Out("featureSprite"));
+        Assert.Contains(Store + "game2", Play.Out("exitSprite"));
+        Assert.Contains(Store + "game1", Play.Out("featureSprite"));
 
         Host.Key("Escape");
         Host.Wait(0.5f);
         Assert.False(Play.Active("exitPage"));
         Run(1.5f, "PlayAtMenu", "nexLevelBtn", "levelLockBtn");
         Assert.True(Play.Active("exitpage2"));
-        Assert.Contains(Store + "game2", Out("exitPics1"));
-        Assert.Contains(Store + "game4", Out("downloadPics3"));
+        Assert.Contains(Store + "game2", Play.Out("exitPics1"));
+        Assert.Contains(Store + "game4", Play.Out("downloadPics3"));
     }
 
     [Fact]
@@ -89,7 +87,7 @@ public class ServicesTests
 
         Host.Press("PlayAtMenu");
         Host.Wait(1.5f);
-        Assert.Contains("[heyzap] banner shown: top", Out("fightBtn"));
+        Assert.Contains("[heyzap] banner shown: top", Play.Out("fightBtn"));
         Assert.Equal("top", Heyzap.HZBannerAd.Position);
         Host.Wait(3.5f);
         Assert.Equal("InGame", Engine.SceneName);
@@ -139,20 +137,20 @@ public class ServicesTests
         Assert.Contains("plus button hidden at 19,648", Play.Output(() => Play.ToMenu(false)));
         Host.Press("SignInGoogle");
         Assert.True(GooglePlayConnection.CheckState());
-        Assert.Contains("IsConnectedWithGoogle True", Out("IsConnectedWithGoogle"));
+        Assert.Contains("IsConnectedWithGoogle True", Play.Out("IsConnectedWithGoogle"));
         Host.Press("SubmitScore");
         Assert.Equal(100, GooglePlayManager.Instance.GetLeaderBoard("CgkItcajossLEAIQBg").Best);
-        Assert.Contains("dialog: leaderboard_best_defender  score: 100", Out("OnLeadBoard"));
+        Assert.Contains("dialog: leaderboard_best_defender  score: 100", Play.Out("OnLeadBoard"));
         Host.Press("UnlockAchivments");
         Assert.Equal("CgkItcajossLEAIQAQ", GooglePlayManager.Instance.Achievements.Single().Id);
-        Assert.Contains("[gameservices] achievements shown", Out("OnAch"));
+        Assert.Contains("[gameservices] achievements shown", Play.Out("OnAch"));
         Host.Press("ResetAllAchivements");
         Assert.Empty(GooglePlayManager.Instance.Achievements);
-        Assert.Contains("plus button shown at 19,648", Out("ShowGPlus"));
-        Assert.Contains("plus button hidden at 19,648", Out("HideGPlus"));
+        Assert.Contains("plus button shown at 19,648", Play.Out("ShowGPlus"));
+        Assert.Contains("plus button hidden at 19,648", Play.Out("HideGPlus"));
         Host.Press("SignOutGoogle");
         Assert.False(GooglePlayConnection.CheckState());
-        Assert.Contains("IsConnectedWithGoogle False", Out("IsConnectedWithGoogle"));
+        Assert.Contains("IsConnectedWithGoogle False", Play.Out("IsConnectedWithGoogle"));
     }
 
     [Fact]
@@ -164,7 +162,7 @@ public class ServicesTests
         Assert.True(fb.IsInited);
         Host.Press("SignInFacebook");
         Assert.True(fb.IsLoggedIn);
-        var post = Out("OnShare");
+        var post = Play.Out("OnShare");
         Assert.Contains("[social] post: Tower Defence", post);
         Assert.Contains("https://play.google.com/store/apps/details?id=com.example.towerdefence", post);
         Host.Press("GetUserData");
@@ -183,10 +181,10 @@ public class ServicesTests
     {
         Play.ToMenu();
         Assert.True(SA.Analytics.Google.Manager.IsTracking);
-        var like = Out("OnLikeFB");
+        var like = Play.Out("OnLikeFB");
         Assert.Contains("[analytics] social hit: like facebook /Button", like);
         Assert.Contains("OpenURL https://studio.example/", like);
-        Assert.Contains("[analytics] screen hit: Menu", Out("SendAnalyticsUserAt"));
+        Assert.Contains("[analytics] screen hit: Menu", Play.Out("SendAnalyticsUserAt"));
     }
 
     [Fact]
@@ -194,14 +192,14 @@ public class ServicesTests
     {
         Play.ToMenu();
         var billing = AndroidInAppPurchaseManager.Client;
-        Assert.Contains("[billing] products retrieved: 1", Out("noAdsButton"));
+        Assert.Contains("[billing] products retrieved: 1", Play.Out("noAdsButton"));
         Assert.Equal("noadspack", billing.Inventory.Products.Single().SKU);
-        Assert.Contains("purchase noadspack: unpaid", Out("noAdsButton"));
+        Assert.Contains("purchase noadspack: unpaid", Play.Out("noAdsButton"));
         Assert.False(JAdController.IsNoAdsPurchased());
         Assert.True(Play.Active("noAdsButton"));
 
         billing.ApproveNextPurchase();
-        Assert.Contains("consume noadspack: consumed", Out("noAdsButton"));
+        Assert.Contains("consume noadspack: consumed", Play.Out("noAdsButton"));
         Assert.Empty(billing.Inventory.Purchases);
         Assert.True(JAdController.IsNoAdsPurchased());
 
@@ -222,8 +220,8 @@ public class ServicesTests
         var n = UM_NotificationController.Instance;
         Assert.Equal(new[] { 18000, 136800, 136800 }, n.Scheduled.Select(x => x.Delay));
         Assert.True(GoogleCloudMessageService.Instance.IsInited);
-        Assert.Contains("[notifications] toast: Hello", Out("ToastMessage"));
-        Assert.Contains("[notifications] popup: Hello", Out("ShowNotificationPopUp"));
+        Assert.Contains("[notifications] toast: Hello", Play.Out("ToastMessage"));
+        Assert.Contains("[notifications] popup: Hello", Play.Out("ShowNotificationPopUp"));
         var last = n.Scheduled.Last();
         Host.Press("CancleLastNotification");
         Assert.DoesNotContain(last, n.Scheduled);
@@ -247,7 +245,7 @@ public class ServicesTests
             Launch(web, null);
             Host.Wait(6);
             Assert.True(Play.Active("bigAd"));
-            Assert.DoesNotContain("OpenURL", Out("OnCloseBigAd"));
+            Assert.DoesNotContain("OpenURL", Play.Out("OnCloseBigAd"));
             Assert.False(Play.Active("bigAd"));
         }
         finally { Directory.Delete(web, true); }
