@@ -289,10 +289,11 @@ public class GameManager : MonoBehaviour {
 	public void CallBackWaveCompleted()
 	{
 		// Once the last wave has finished, spawning is flagged done, so currentWave never goes
-		// past maxWave.
+		// past maxWave; with no enemy left the level completes now, else on the last death.
 		if(currentWave >= maxWave)
 		{
 			isAiFinishedSpawn = true;
+			AISpawnHandler.instance.CheckForLevelComplete ();
 			return;
 		}
 		if (GameData.GetLevel () == 1) {

@@ -389,6 +389,26 @@ public class GameTests
         Assert.True(GameData.IsTankUnlock(3));
     }
 
+    // The last wave ending with every enemy already dead completes the level at once.
+    [Fact]
+    public void Rules_Job17_CompleteWhenLastWaveEndsWithNoneLeft()
+    {
+        Play.ToLevel(1);
+        Host.Press("helpPageClose");
+        Host.Press("helpPage2Close");
+        for (int f = 0; f < 30 * 200 && !GM.isAiFinishedSpawn; f++)
+        {
+            foreach (var e in Alive.Where(e => !e.isDie)) e.OnDamageGet(100);
+            Host.Wait(1 / 30f);
+            if (Play.Index("helpGoPage") == 1) Host.Press("helpGoPageClose");
+            if (!AI.startSpawn && !GM.isAiFinishedSpawn) Host.Tap("waveGos0");
+        }
+        Assert.True(GM.isAiFinishedSpawn);
+        Assert.Empty(Alive);
+        Host.Wait(0.5f);
+        Assert.Equal(1, Play.Index("levelCompletePanel"));
+    }
+
     // The go bonus falls by how early the tap comes, times the level: 120, 100, 80, 50, then none.
     [Fact]
     public void Rules_Job09_GoBonusByHowEarly()
