@@ -261,6 +261,30 @@ public class MenuTests
         Assert.Equal(1, Play.Index("levelSelectionPanel"));
     }
 
+    // After level 15 is cleared (next saved and unlocked, then next pressed) the menu opens at
+    // level 16 and fight plays it with the default settings.
+    [Fact]
+    public void Job2_3_Rules_AfterLastLevel_Level16Plays()
+    {
+        Play.Start(false);
+        GameData.SetLevel(16);
+        GameData.SetLevelUnlockTo("true", 16);
+        GameData.SetComeFrom("Com");
+        Host.Wait(4.5f);
+        Assert.Equal("Level 16", Text("levelText"));
+        Assert.False(Play.Active("nexLevelBtn"));
+        Host.Press("fightBtn");
+        Host.Wait(3.5f);
+        Assert.True(Play.Active("levelHandler16"));
+        Assert.Equal("1/5", Host.Find("currentWaveTxt").GetComponent<Text>().text);
+        Host.Press("OnShowLevelPaused");
+        Host.Press("OnHome");
+        Host.Wait(3.1f);
+        Host.Press("PlayAtMenu");
+        Host.Press("preLevelBtn");
+        Assert.Equal("Level 15", Text("levelText"));
+    }
+
     [Fact]
     public void Job7_Rules_MoreGamesWithoutFeed_OpensStorePage()
     {
