@@ -161,14 +161,11 @@ public class Strike_AI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called by AISpawnHandler before it reuses this enemy (while it is still inactive).
+	/// Called by AISpawnHandler before it reuses this enemy (while it is still inactive); the path
+	/// and the attack are reset by OnEnable when it is reactivated.
 	/// </summary>
 	public void ReSetProperties() {
 		isDie = false;
-		atGenerator = false;
-		_generator = null;
-		_path = currentPath._path[0].transform;
-		_pathIndex = 0;
 		_animator.ResetProperties();
 	}
 }

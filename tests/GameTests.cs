@@ -398,7 +398,7 @@ public class GameTests
         Host.Press("helpPage2Close");
         for (int f = 0; f < 30 * 200 && !GM.isAiFinishedSpawn; f++)
         {
-            foreach (var e in Alive.Where(e => !e.isDie)) e.OnDamageGet(100);
+            Kill();
             Host.Wait(1 / 30f);
             if (Play.Index("helpGoPage") == 1) Host.Press("helpGoPageClose");
             if (!AI.startSpawn && !GM.isAiFinishedSpawn) Host.Tap("waveGos0");

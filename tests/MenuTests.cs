@@ -276,7 +276,7 @@ public class MenuTests
         Host.Press("fightBtn");
         Host.Wait(3.5f);
         Assert.True(Play.Active("levelHandler16"));
-        Assert.Equal("1/5", Host.Find("currentWaveTxt").GetComponent<Text>().text);
+        Assert.Equal("1/5", Text("currentWaveTxt"));
         Host.Press("OnShowLevelPaused");
         Host.Press("OnHome");
         Host.Wait(3.1f);
