@@ -246,10 +246,9 @@ public static partial class Scenes
         ah.effectExplosion = Off(Obj("effectExplosion", strike));
         Sprite2D(ah.effectExplosion);
 
-        // The levels: index = level number up to 16 (reached by clearing 15), the same plain
-        // layout each; inactive until chosen.
-        gm.levelHandler = new LevelHandler[17];
-        for (int l = 0; l < 17; l++)
+        // The levels: index = level number, the same plain layout each; inactive until chosen.
+        gm.levelHandler = new LevelHandler[16];
+        for (int l = 0; l < 16; l++)
         {
             var lo = Off(Obj("levelHandler" + l));
             var lh = gm.levelHandler[l] = lo.AddComponent<LevelHandler>();

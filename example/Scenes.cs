@@ -237,8 +237,8 @@ public static partial class Scenes
         m.fightBtn = Btn("fightBtn", ls, m.OnFight);
         m.levelLockBtn = Btn("levelLockBtn", ls, m.OnUnlockLevel);
         m.levelText = Txt("levelText", ls);
-        m.levelObj = new GameObject[17];   // level 16 is reached by clearing 15
-        for (int i = 0; i < 17; i++) m.levelObj[i] = Off(Img("levelObj" + i, ls).gameObject);
+        m.levelObj = new GameObject[16];
+        for (int i = 0; i < 16; i++) m.levelObj[i] = Off(Img("levelObj" + i, ls).gameObject);
 
         var st = m.settingPanel = Panel("settingPanel", root);
         m.difficultiesImage = new Image[4];

@@ -688,9 +688,10 @@ public class GameManager : MonoBehaviour {
 	}
 	void UnlockLevel()
 	{
-		// From here on the saved level is the next one. UnlockTankAndPower, ShowTankAndPower and
-		// the bonus multiplier all see it, so case 3 there means level 2 was just cleared.
-		int currentLevel = GameData.GetLevel () + 1;
+		// From here on the saved level is the next one, up to 15, the highest level. UnlockTankAndPower,
+		// ShowTankAndPower and the bonus multiplier all see it, so case 3 there means level 2 was just
+		// cleared. Clearing 15 saves 15 again, which is already unlocked, so no bonus is offered.
+		int currentLevel = Mathf.Min (GameData.GetLevel () + 1, 15);
 		if (!GameData.IsLevelUnlock (currentLevel)) {
 			canShowLevelBonus = true;
 		}

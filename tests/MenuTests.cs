@@ -261,28 +261,26 @@ public class MenuTests
         Assert.Equal(1, Play.Index("levelSelectionPanel"));
     }
 
-    // After level 15 is cleared (next saved and unlocked, then next pressed) the menu opens at
-    // level 16 and fight plays it with the default settings.
+    // Level 15 is the highest: clearing it saves 15 again with no bonus, next opens the menu at
+    // level 15 with the next arrow hidden, and fight plays it again.
     [Fact]
-    public void Job2_3_Rules_AfterLastLevel_Level16Plays()
+    public void Job2_3_17_Rules_ClearingLastLevel_StaysAt15()
     {
-        Play.Start(false);
-        GameData.SetLevel(16);
-        GameData.SetLevelUnlockTo("true", 16);
-        GameData.SetComeFrom("Com");
-        Host.Wait(4.5f);
-        Assert.Equal("Level 16", Text("levelText"));
+        Play.ToLevel(15);
+        GameManager.instance.OnLevelCompleted();
+        Host.Wait(1);
+        Assert.Equal(15, GameData.GetLevel());
+        Assert.False(GameData.IsLevelUnlock(16));
+        Host.Press("OnNext");
+        Assert.Equal(0, Play.Index("levelBonusPanel"));
+        Host.Wait(3.1f);
+        Assert.Equal("Menu", Engine.SceneName);
+        Host.Wait(1.5f);
+        Assert.Equal("Level 15", Text("levelText"));
         Assert.False(Play.Active("nexLevelBtn"));
         Host.Press("fightBtn");
         Host.Wait(3.5f);
-        Assert.True(Play.Active("levelHandler16"));
-        Assert.Equal("1/5", Text("currentWaveTxt"));
-        Host.Press("OnShowLevelPaused");
-        Host.Press("OnHome");
-        Host.Wait(3.1f);
-        Host.Press("PlayAtMenu");
-        Host.Press("preLevelBtn");
-        Assert.Equal("Level 15", Text("levelText"));
+        Assert.True(Play.Active("levelHandler15"));
     }
 
     [Fact]

@@ -133,6 +133,7 @@ namespace UnityEngine
 		public static float Abs(float v) => Math.Abs(v);
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static float Min(float a, float b) => Math.Min(a, b);
+		public static int Min(int a, int b) => Math.Min(a, b);
 	}
 
 	public static class Random
