@@ -71,6 +71,8 @@ public class AIAnimator : MonoBehaviour {
 			yield return new WaitForSeconds(animationSpeed);
 		}
 		if(isLoop) {
+			// A frame passes before the restart, so an empty clip waits instead of recursing.
+			yield return null;
 			StartCoroutine(AnimateByDelay(_clip, true, cA));
 		} else {
 			// The die clip holds on its last frame rather than returning to idle.

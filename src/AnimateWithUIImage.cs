@@ -23,7 +23,8 @@ public class AnimateWithUIImage : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Loops forever by restarting itself; null entries are skipped without waiting.
+	/// Loops forever by restarting itself a frame after each pass; null entries are skipped without
+	/// waiting, so a list with no sprite only waits a frame each pass.
 	/// </summary>
 	IEnumerator AnimateUIImage() {
 		for(int i = 0; i < allSprite.Length; i++) {
@@ -35,6 +36,7 @@ public class AnimateWithUIImage : MonoBehaviour {
 				yield return new WaitForSeconds(animationSpeed);
 			}
 		}
+		yield return null;
 		_animationRoutine = StartCoroutine(AnimateUIImage());
 	}
 

@@ -33,7 +33,7 @@ public class GameManager : MonoBehaviour {
 		case "T":
 			 effect = Instantiate(explosionEffect_T);
 			effect.transform.SetParent (instance.parentObj.transform);
-			effect.transform.localScale = explosionEffect_G.transform.localScale;
+			effect.transform.localScale = explosionEffect_T.transform.localScale;
 			effect.transform.position = obj.transform.position + new Vector3 (0, 0, -2);
 			effect.SetActive (true);
 			break;
@@ -231,13 +231,13 @@ public class GameManager : MonoBehaviour {
 		upgradePage.transform.localPosition = obj.transform.localPosition;
 		upgradePriceTxt.text = string.Empty;
 		repairPriceTxt.text = string.Empty;
-		// Upgrade and repair prices show only while the tank can still upgrade. The sell price
-		// always shows.
+		// The upgrade price shows only while the tank can still upgrade. The repair and sell prices
+		// always show.
 		if(currentTankToUpgrade.CanUpgradable())
 		{
 			upgradePriceTxt.text = string.Empty + currentTankToUpgrade.GetUpgradeCost ();
-			repairPriceTxt.text = string.Empty + currentTankToUpgrade.GetRepairCost ();
 		}
+		repairPriceTxt.text = string.Empty + currentTankToUpgrade.GetRepairCost ();
 		sellPriceTxt.text = string.Empty + currentTankToUpgrade.sellPrice;
 	}
 	public void OnUpgradeTank()
@@ -276,6 +276,7 @@ public class GameManager : MonoBehaviour {
 			currentWaveTxt.color = Color.white;
 			yield return new WaitForSeconds (1);
 			currentWaveTxt.color = defaultWaveColor;
+			yield return new WaitForSeconds (1);
 		}
 	}
 	void ShowGoHelp()
@@ -479,6 +480,10 @@ public class GameManager : MonoBehaviour {
 			ShowPopUp (popUp_tankisLock, false);
 			return;
 		}
+		if (GameData.GetGems () < slotPrice [4]) {
+			ShowPopUp (popUp_gemsInsuff, false);
+			return;
+		}
 		helpToAddForce.SetActive (true);
 		dragStartTime = Time.time;
 		isDrag = true;
@@ -570,6 +575,9 @@ public class GameManager : MonoBehaviour {
 			break;
 		case "LevelPaused":
 			OnHidePausePage ();
+			break;
+		case "LevelBonus":
+			AnimateOut (levelBonusPanel);
 			break;
 		}
 	}
@@ -724,6 +732,7 @@ public class GameManager : MonoBehaviour {
 			if(GameData.IsTankUnlock(2))
 			{
 				StartCoroutine (LoadMenu());
+				break;
 			}
 			GameData.SetTankiUnlockTo ("true", 2);
 			ShowPopUp (popup_Tank2Unlock, false);
@@ -732,6 +741,7 @@ public class GameManager : MonoBehaviour {
 			if(GameData.IsPowerUnlock(1))
 			{
 				StartCoroutine (LoadMenu());
+				break;
 			}
 			GameData.SetPowerUnlockTo ("true", 1);
 			ShowPopUp (popUp_PowerUpUnlock, false);
@@ -740,6 +750,7 @@ public class GameManager : MonoBehaviour {
 			if(GameData.IsTankUnlock(3))
 			{
 				StartCoroutine (LoadMenu());
+				break;
 			}
 			GameData.SetTankiUnlockTo ("true", 3);
 			ShowPopUp (popUp_Tank3Unlock, true);

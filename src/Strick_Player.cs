@@ -56,7 +56,6 @@ public class Strick_Player : MonoBehaviour
 
     public int GetRepairCost()
     {
-        if (!CanUpgradable()) return 0;
         return repairCost[currentUpgarde];
     }
 
@@ -249,8 +248,9 @@ public class Strick_Player : MonoBehaviour
 
     private void OnEnable()
     {
-        // A reactivated tank starts at full health. RequireReceiver logs an error if nothing
+        // A reactivated tank starts alive at full health. RequireReceiver logs an error if nothing
         // handles UpdateHealth.
+        isDie = false;
         _healthHandler.currentHealth = 100;
         _healthHandler.SendMessage("UpdateHealth", SendMessageOptions.RequireReceiver);
         _healthHandler.gameObject.SetActive(false);

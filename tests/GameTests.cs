@@ -219,6 +219,7 @@ public class GameTests
         Assert.Equal(0.45f, tank._bulleHandler[0].attackDelay);
         Assert.True(tank.upgradeSprite[2].activeSelf && !tank.upgradeSprite[1].activeSelf);
         Host.Tap("tanks1(Clone)");
+        Assert.Equal("150", Txt("repairPriceTxt")); // as charged below
         Host.Tap("OnUpgradeTank");
         Assert.Equal(1, Play.Index("popUp_upgradeReached"));
         Host.Press("popUp_upgradeReachedClose");
@@ -239,6 +240,11 @@ public class GameTests
         Play.ToLevel(2);
         Host.Press("powerLockBtn");
         Assert.Equal(1, Play.Index("popUp_tankisLock"));
+        Play.ToLevel(2, saved: () => { GameData.SetPowerUnlockTo("true", 1); GameData.SetGems(0); });
+        Host.Press("powerUnlockBtn");
+        Assert.Equal(1, Play.Index("popUp_gemsInsuff"));
+        Assert.False(Play.Active("helpToAddForce"));
+        Assert.Equal(200, Gems);
         Play.ToLevel(2, saved: () => { GameData.SetPowerUnlockTo("true", 1); GameData.SetGems(100); });
         Assert.True(Play.Active("powerUnlockBtn"));
         Host.Wait(5);
