@@ -58,6 +58,7 @@ public class JAdsHandler : MonoBehaviour {
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     public void ShowExitPage2() {
@@ -68,6 +69,7 @@ public class JAdsHandler : MonoBehaviour {
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     void HideBanner() {
@@ -90,6 +92,7 @@ public class JAdsHandler : MonoBehaviour {
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     /// <summary>
@@ -106,7 +109,7 @@ public class JAdsHandler : MonoBehaviour {
         camera_Ads.SetActive(false);
         canvas_Ads.enabled = false;
         // isShowing stays true for a quarter second after the canvas is hidden, so a tap in that
-        // window is still treated as landing on the ad.
+        // window is still treated as landing on the ad; a panel shown meanwhile cancels the reset.
         Invoke("ResetIsShowing", 0.25f);
     }
 
@@ -167,6 +170,7 @@ public class JAdsHandler : MonoBehaviour {
         canvas_Ads.enabled = true;
         camera_Ads.SetActive(true);
         isShowing = true;
+        CancelInvoke("ResetIsShowing");
     }
 
     public void ShowCBannerAds() {

@@ -401,13 +401,12 @@ public class JAllCalls : MonoBehaviour {
 	/// </summary>
 	public void GiveRewards()
 	{
-		// In the editor the reward is granted directly, and the ad controller below is still asked
-		// as well.
-		if (Application.isEditor) 
+		// In the editor the reward is granted directly; elsewhere the ad controller shows a video.
+		if (Application.isEditor && JUnityAds.instance) 
 		{
 			JUnityAds.instance.GiveSomeReward ();
 		}
-		if (JAdController.instance) 
+		else if (JAdController.instance) 
 		{
 			JAdController.instance.GiveRewards ();
 		}

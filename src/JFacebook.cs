@@ -39,8 +39,8 @@ public class JFacebook : MonoBehaviour
 	{
 		if(SPFacebook.Instance.IsInited)
 		{
-			// Added on each call while inited, so repeated sign-ins stack duplicate OnAuth
-			// handlers.
+			// Removed first, so repeated sign-ins keep one OnAuth handler.
+			SPFacebook.OnAuthCompleteAction -= OnAuth;
 			SPFacebook.OnAuthCompleteAction += OnAuth;
 			SPFacebook.Instance.Login();
 		}
@@ -165,11 +165,13 @@ public class JFacebook : MonoBehaviour
 
 			IsUserInfoLoaded = true;
 
-			// Loads the square image and reads that same size back.
+			// Loads the square image and reads that same size back; an image still loading is left
+			// out.
 			SPFacebook.Instance.userInfo.LoadProfileImage(FB_ProfileImageSize.square);
 			Texture2D playerPitc = SPFacebook.Instance.userInfo.GetProfileImage(FB_ProfileImageSize.square);
 
-			ConvertTextureToSprite (playerPitc, out _UserProfileImage);
+			if (playerPitc)
+				ConvertTextureToSprite (playerPitc, out _UserProfileImage);
 			return;
 		}
 

@@ -127,7 +127,9 @@ public class JGameServices : MonoBehaviour {
 
 	public void SetGPlus(float x,float y)
 	{
-		// Each call builds a new button; the previous one is not hidden or released here.
+		// Each call builds a new button; the previous one is hidden first.
+		if (PlusButton != null)
+			PlusButton.Hide();
 		PlusButton =   new AN_PlusButton(PlusUrl, AN_PlusBtnSize.SIZE_STANDARD, AN_PlusBtnAnnotation.ANNOTATION_BUBBLE);
 		PlusButton.SetGravity(TextAnchor.UpperLeft);
 		PlusButton.SetPosition((int)x,(int)y);

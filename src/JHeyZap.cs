@@ -124,6 +124,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 		}
         HZInterstitialAd.Fetch("post-level");
+        HZIncentivizedAd.Fetch("post-level");
     }
 
 	private void GiveSomeReward()
@@ -147,8 +148,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 		}
 
-		// Availability is checked on the interstitial tag while an incentivized ad is shown.
-		if (HZInterstitialAd.IsAvailable ("post-level")) {
+		if (HZIncentivizedAd.IsAvailable ("post-level")) {
 			HZIncentivizedShowOptions showOptions = new HZIncentivizedShowOptions ();
 			showOptions.Tag = "post-level";
 			HZIncentivizedAd.ShowWithOptions (showOptions);
@@ -172,7 +172,7 @@ public class JHeyZap : MonoBehaviour
 			return;
 		}
 
-		if (HZInterstitialAd.IsAvailable ("post-level")) {
+		if (HZIncentivizedAd.IsAvailable ("post-level")) {
 			HZIncentivizedShowOptions showOptions = new HZIncentivizedShowOptions ();
 			showOptions.Tag = "post-level";
 			HZIncentivizedAd.ShowWithOptions (showOptions);

@@ -97,8 +97,7 @@ public class JMoreGameList : MonoBehaviour {
             StartCoroutine(CreateFeatureImage());
         } else {
             // Each check adds its own handler to the shared OnPackageCheckResult event. Several
-            // checks may be running at once, so one result can reach every handler still
-            // subscribed.
+            // checks may be running at once, so each handler takes only its own package's result.
             AndroidNativeUtility.OnPackageCheckResult += OnPackageCheckResultFeature;
             SA.Common.Pattern.Singleton<AndroidNativeUtility>.Instance.CheckIsPackageInstalled(fetchedFeatureGame.comId + fetchedFeatureGame.gameId);
         }
@@ -181,6 +180,7 @@ public class JMoreGameList : MonoBehaviour {
         if (www.error == null) {
             texture.texture = www.texture;
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -193,12 +193,14 @@ public class JMoreGameList : MonoBehaviour {
         if (www.error == null) {
             texture.texture = www.texture;
         } else {
+            www.Dispose();
             www = new WWW(imglink2);
             yield return www;
             if (www.error == null) {
                 texture.texture = www.texture;
             }
         }
+        www.Dispose();
     }
     #endregion
 
@@ -218,14 +220,14 @@ public class JMoreGameList : MonoBehaviour {
             yield return StartCoroutine(LoadTexture(moreGamesTextues[i], images_Link + _UnInstalledList[i].gameId + _UnInstalledList[i].appExtraImageName + ".jpg"));
         }
         yield return new WaitForSeconds(0);
-        if (isFeatureGameAlreadyInsatll) {
+        if (isFeatureGameAlreadyInsatll && _UnInstalledList.Count > 0) {
             // When the chosen feature game is installed, the first uninstalled game replaces it.
-            // The exit game takes the second, so both need at least one or two uninstalled
-            // entries.
+            // The exit game takes the second; with too few uninstalled entries the picture is left
+            // out.
             fetchedFeatureGame = _UnInstalledList[0];
             yield return StartCoroutine(CreateFeatureImage());
         }
-        if (isExitGameAlreadyInsatll) {
+        if (isExitGameAlreadyInsatll && _UnInstalledList.Count > 1) {
             fetchedExitGame = _UnInstalledList[1];
             yield return StartCoroutine(CreateExitImage());
         }
@@ -237,6 +239,8 @@ public class JMoreGameList : MonoBehaviour {
     }
 
     void OnPackageCheckResultMoreGames(AN_PackageCheckResult res) {
+        if (res.packageName != fetchedList[_PackCheckCount].comId + fetchedList[_PackCheckCount].gameId)
+            return;
         if (!res.IsSucceeded) {
             // A failed check counts the game as not installed, so it stays in the list.
             _UnInstalledList.Add(fetchedList[_PackCheckCount]);
@@ -259,6 +263,8 @@ public class JMoreGameList : MonoBehaviour {
     }
 
     void OnPackageCheckResultFeature(AN_PackageCheckResult res) {
+        if (res.packageName != fetchedFeatureGame.comId + fetchedFeatureGame.gameId)
+            return;
         if (res.IsSucceeded) {
             isFeatureGameAlreadyInsatll = true;
         } else {
@@ -281,6 +287,8 @@ public class JMoreGameList : MonoBehaviour {
     }
 
     void OnPackageCheckResultExit(AN_PackageCheckResult res) {
+        if (res.packageName != fetchedExitGame.comId + fetchedExitGame.gameId)
+            return;
         if (res.IsSucceeded) {
             isExitGameAlreadyInsatll = true;
         } else {
@@ -292,11 +300,10 @@ public class JMoreGameList : MonoBehaviour {
     #endregion
 
     void SetFeaturePic() {
-        if (featureTexture) {
+        // A missing feature object or a failed download (both links) leaves the picture out.
+        if (featureTexture && featureTexture.texture) {
             isFeaturePicReady = true;
             Sprite newSprite = null;
-            // The texture stays empty if both downloads failed. A missing feature object skips
-            // this; a failed download does not.
             ConvertTextureToSprite(featureTexture.texture as Texture2D, out newSprite);
             featureSprite.sprite = newSprite;
             Button uiButton = featureSprite.GetComponent<Button>();
@@ -307,7 +314,7 @@ public class JMoreGameList : MonoBehaviour {
     }
 
     void SetExitPic() {
-        if (exitTexture) {
+        if (exitTexture && exitTexture.texture) {
             isExitPicReady = true;
             Sprite newSprite = null;
             ConvertTextureToSprite(exitTexture.texture as Texture2D, out newSprite);

@@ -63,8 +63,8 @@ public class JNotification : MonoBehaviour {
 	{
 		for (int i = 0; i < nIds.Length; i++)
 		{
-			// Cancels by loop index 0 to 2, which matches nIds only while it holds 0, 1, 2.
-			UM_NotificationController.Instance.CancelLocalNotification(i);
+			// Cancels the id the controller gave each reminder when it was last scheduled.
+			UM_NotificationController.Instance.CancelLocalNotification(PlayerPrefs.GetInt("NotificationId" + nIds[i]));
 		}
 			
 	}
@@ -87,8 +87,10 @@ public class JNotification : MonoBehaviour {
 		if (!NotificationOnOff.IsNotification())
 			return;
 
-		// The controller gives the id, not the one requested; it is kept for CancleLastNotification.
+		// The controller gives the id, not the one requested; it is kept for CancleLastNotification
+		// and saved under the requested one for ClearHoursNotification.
 		LastNotificationId =  UM_NotificationController.Instance.ScheduleLocalNotification(Application.productName, msg,_seconds);
+		PlayerPrefs.SetInt("NotificationId" + id, LastNotificationId);
 	}
 
 	/// <summary>

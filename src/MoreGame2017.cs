@@ -86,6 +86,7 @@ public class MoreGame2017 : MonoBehaviour
 			mg.comId = comId;
 			mg.gameId = gamid;
 			mg.marketUrl = marketUrl;
+			mg.appExtraImageName = appextraname;
 			mg.texture = moreGamesTextues[i].texture as Texture2D;
 			moreGamesList.Add(mg);
 		}
@@ -109,7 +110,7 @@ public class MoreGame2017 : MonoBehaviour
 	}
 	void SetFeaturePic()
 	{
-		if (featureTexture)
+		if (featureTexture && featureTexture.texture)
 		{
 			isFeaturePicReady = true;
 			Sprite sp = null;
@@ -124,7 +125,7 @@ public class MoreGame2017 : MonoBehaviour
 	}
 	void SetExitPic()
 	{
-		if (exitTexture)
+		if (exitTexture && exitTexture.texture)
 		{
 			isExitPicReady = true;
 			Sprite sp = null;
@@ -146,6 +147,7 @@ public class MoreGame2017 : MonoBehaviour
 		{
 			texture.texture = www2.texture;
 		}
+		www2.Dispose();
 	}
 
 	void AddToScroller()

@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -219,6 +220,9 @@ public class ServicesTests
         Play.ToMenu();
         var n = UM_NotificationController.Instance;
         Assert.Equal(new[] { 18000, 136800, 136800 }, n.Scheduled.Select(x => x.Delay));
+        JNotification.instance.ClearHoursNotification();  // as the next launch starts
+        Assert.Empty(n.Scheduled);
+        JNotification.instance.SetFreshNotification();
         Assert.True(GoogleCloudMessageService.Instance.IsInited);
         Assert.Contains("[notifications] toast: Hello", Play.Out("ToastMessage"));
         Assert.Contains("[notifications] popup: Hello", Play.Out("ShowNotificationPopUp"));
@@ -247,6 +251,28 @@ public class ServicesTests
             Assert.True(Play.Active("bigAd"));
             Assert.DoesNotContain("OpenURL", Play.Out("OnCloseBigAd"));
             Assert.False(Play.Active("bigAd"));
+        }
+        finally { Directory.Delete(web, true); }
+    }
+
+    // A feed whose feature and exit game is this game, installed, and whose one listed game has no
+    // pictures: that game alone is listed and the panels are built, with no picture ready.
+    [Fact]
+    public void Rules_Job19_FeedListsThisGame_PicturesMissing()
+    {
+        string web = Temp("feed");
+        Directory.CreateDirectory(web);
+        try
+        {
+            string xml = File.ReadAllText(Path.Combine(FeedFolder(), "strikeherodefence.xml")).Replace("noof=\"5\"", "noof=\"2\"");
+            xml = new Regex("appId=\"game[12]\"").Replace(xml, "appId=\"towerdefence\"", 2).Replace("\"game1\"", "\"game9\"");
+            File.WriteAllText(Path.Combine(web, "strikeherodefence.xml"), xml);
+            Launch(web, null);
+            Host.Wait(6);
+            var list = JMoreGameList.instance;
+            Assert.Equal("game9", list._UnInstalledList.Single().gameId);
+            Assert.False(list.isFeaturePicReady || list.isExitPicReady || list.isMoreGameReady);
+            Assert.NotNull(Host.Find("MoreGame1"));
         }
         finally { Directory.Delete(web, true); }
     }

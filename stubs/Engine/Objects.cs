@@ -175,6 +175,7 @@ namespace UnityEngine
 				if (c.owner == (object)this) c.done = true;
 		}
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Pending { owner = this, method = methodName, at = Engine.time + time, frame = Engine.Now });
+		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(p => p.owner == (object)this && p.method == methodName);
 	}
 
 	public class YieldInstruction { }

@@ -101,6 +101,8 @@ namespace UnityEngine
 		public byte[] bytes { get; }
 		public string error { get; }
 		public bool isDone => true;
+		/// <summary>Nothing stays open: the file is read whole when the request is made.</summary>
+		public void Dispose() { }
 		public WWW(string url)
 		{
 			string root = Environment.GetEnvironmentVariable("WEB_ROOT"), file = new Uri(url).Segments.Last();

@@ -1,5 +1,5 @@
 // Stand-in for the Android native utilities plugin (and its Singleton): a device with only this
-// game installed, so each check of the feed's games reports not installed, at once.
+// game installed, so each check reports the feed's games not installed, in the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,6 +34,6 @@ public class AndroidNativeUtility
 	{
 		bool installed = package == Application.bundleIdentifier;
 		Debug.Log("[device] package " + package + (installed ? " installed" : " not installed"));
-		OnPackageCheckResult?.Invoke(new AN_PackageCheckResult { packageName = package, IsSucceeded = installed });
+		Engine.Later(() => OnPackageCheckResult?.Invoke(new AN_PackageCheckResult { packageName = package, IsSucceeded = installed }));
 	}
 }

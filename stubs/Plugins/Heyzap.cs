@@ -1,5 +1,6 @@
-// Stand-in for the Heyzap ads plugin: Fetch(tag) makes the tag available (it stays so, as the SDK
-// refetches). An ad shows from its Show until the next frame, when an incentivized one reports
+// Stand-in for the Heyzap ads plugin: an interstitial's or incentivized ad's Fetch(tag) makes the
+// tag available for that kind (it stays so, as the SDK refetches), and only a fetched kind shows.
+// An ad shows from its Show until the next frame, when an incentivized one reports
 // incentivized_result_complete to the listener; OnBackPressed is true while one shows.
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +19,15 @@ namespace Heyzap
 		{
 			Debug.Log("[heyzap] back pressed: " + (showing ? "ad showing" : "no ad"));
 			return showing;
+		}
+
+		internal static List<string> Fetch(List<string> fetched, string tag)
+		{
+			fetched = fetched ?? new List<string>();
+			if (started && !fetched.Contains(tag))
+				fetched.Add(tag);
+			Debug.Log("[heyzap] fetch " + tag + ": " + (started ? "available" : "not started"));
+			return fetched;
 		}
 
 		internal static void ShowOneFrame(System.Action after)
@@ -40,13 +50,7 @@ namespace Heyzap
 	{
 		static List<string> fetched;
 
-		public static void Fetch(string tag)
-		{
-			fetched = fetched ?? new List<string>();
-			if (HeyzapAds.started && !fetched.Contains(tag))
-				fetched.Add(tag);
-			Debug.Log("[heyzap] fetch " + tag + ": " + (HeyzapAds.started ? "available" : "not started"));
-		}
+		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, tag);
 
 		public static bool IsAvailable(string tag) => fetched != null && fetched.Contains(tag);
 
@@ -63,14 +67,20 @@ namespace Heyzap
 	{
 		public delegate void AdDisplayListener(string adState, string adTag);
 		static AdDisplayListener listener;
+		static List<string> fetched;
+
+		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, "incentivized " + tag);
+
+		public static bool IsAvailable(string tag) => fetched != null && fetched.Contains("incentivized " + tag);
 
 		public static void SetDisplayListener(AdDisplayListener l) { listener = l; }
 
 		public static void ShowWithOptions(HZIncentivizedShowOptions options)
 		{
 			string tag = options?.Tag;
-			Debug.Log((HeyzapAds.started ? "[heyzap] incentivized shown: " : "[heyzap] not started, no incentivized: ") + tag);
-			if (HeyzapAds.started)
+			bool ready = IsAvailable(tag);
+			Debug.Log((ready ? "[heyzap] incentivized shown: " : "[heyzap] no incentivized fetched: ") + tag);
+			if (ready)
 				HeyzapAds.ShowOneFrame(() =>
 				{
 					Debug.Log("[heyzap] incentivized complete: " + tag);
