@@ -21,12 +21,12 @@ namespace Heyzap
 			return showing;
 		}
 
-		internal static List<string> Fetch(List<string> fetched, string tag)
+		internal static List<string> Fetch(List<string> fetched, string kind, string tag)
 		{
 			fetched = fetched ?? new List<string>();
 			if (started && !fetched.Contains(tag))
 				fetched.Add(tag);
-			Debug.Log("[heyzap] fetch " + tag + ": " + (started ? "available" : "not started"));
+			Debug.Log("[heyzap] fetch " + kind + tag + ": " + (started ? "available" : "not started"));
 			return fetched;
 		}
 
@@ -50,7 +50,7 @@ namespace Heyzap
 	{
 		static List<string> fetched;
 
-		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, tag);
+		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, "", tag);
 
 		public static bool IsAvailable(string tag) => fetched != null && fetched.Contains(tag);
 
@@ -69,9 +69,9 @@ namespace Heyzap
 		static AdDisplayListener listener;
 		static List<string> fetched;
 
-		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, "incentivized " + tag);
+		public static void Fetch(string tag) => fetched = HeyzapAds.Fetch(fetched, "incentivized ", tag);
 
-		public static bool IsAvailable(string tag) => fetched != null && fetched.Contains("incentivized " + tag);
+		public static bool IsAvailable(string tag) => fetched != null && fetched.Contains(tag);
 
 		public static void SetDisplayListener(AdDisplayListener l) { listener = l; }
 
