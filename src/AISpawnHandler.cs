@@ -53,7 +53,7 @@ public class AISpawnHandler : MonoBehaviour {
 				// Upper bound of Random.Range for ints is exclusive, so the +1 lets maxEnemyType
 				// itself be chosen.
 				int typeNumber = UnityEngine.Random.Range(0, GameManager.instance.maxEnemyType+1);
-				GameObject ai = (GameObject)Instantiate(bug[typeNumber]);
+				GameObject ai = Instantiate(bug[typeNumber]);
 				ai.transform.SetParent(bug[typeNumber].transform.parent.transform);
 				ai.transform.localScale = bug[typeNumber].transform.localScale;
 				ai.transform.localPosition = bug[typeNumber].transform.localPosition;
@@ -67,7 +67,7 @@ public class AISpawnHandler : MonoBehaviour {
 		} else {
 			int path = UnityEngine.Random.Range(0, allAiPath.Length);
 			int typeNumber = UnityEngine.Random.Range(0, GameManager.instance.maxEnemyType+1);
-			GameObject ai = (GameObject)Instantiate(bug[typeNumber]);
+			GameObject ai = Instantiate(bug[typeNumber]);
 			ai.transform.SetParent(bug[typeNumber].transform.parent.transform);
 			ai.transform.localScale = bug[typeNumber].transform.localScale;
 			ai.transform.localPosition = bug[typeNumber].transform.localPosition;

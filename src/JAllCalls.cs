@@ -134,8 +134,8 @@ public class JAllCalls : MonoBehaviour {
 	{
 		// Places the button near the left edge and 90% down; on a 1920x1080 screen that is x=9.6,
 		// y=972, truncated to 9 and 972 later.
-		float x = (float)Screen.width * 0.005f;
-		float y = (float)Screen.height * 0.9f;
+		float x = Screen.width * 0.005f;
+		float y = Screen.height * 0.9f;
 		if (JGameServices.instance) 
 		{
 			JGameServices.instance.SetGPlus(x, y);
@@ -148,8 +148,8 @@ public class JAllCalls : MonoBehaviour {
 	public void SetGPlus(float x,float y)
 	{
 		// These locals are computed but the passed x and y are what reach SetGPlus.
-		float tx = (float)Screen.width * 0.005f;
-		float ty = (float)Screen.height * 0.9f;
+		float tx = Screen.width * 0.005f;
+		float ty = Screen.height * 0.9f;
 		if (JGameServices.instance) 
 		{
 			JGameServices.instance.SetGPlus(x, y);

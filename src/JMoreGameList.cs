@@ -212,7 +212,7 @@ public class JMoreGameList : MonoBehaviour {
         yield return new WaitForSeconds(2);
         moreGamesTextues = new GUITexture[_UnInstalledList.Count];
         for (int i = 0; i < _UnInstalledList.Count; i++) {
-            GameObject newMoreGui = Instantiate(GuiTextuerHolder) as GameObject;
+            GameObject newMoreGui = Instantiate(GuiTextuerHolder);
             moreGamesTextues[i] = newMoreGui.GetComponent<GUITexture>();
             newMoreGui.transform.parent = GuiTextuerHolder.transform.parent.transform;
             // Downloads run one after another, so the list's build time grows with the number of
@@ -254,7 +254,7 @@ public class JMoreGameList : MonoBehaviour {
     #region Feature Image
 
     IEnumerator CreateFeatureImage() {
-        GameObject featureObj = Instantiate(GuiTextuerHolder) as GameObject;
+        GameObject featureObj = Instantiate(GuiTextuerHolder);
         featureTexture = featureObj.GetComponent<GUITexture>();
         featureTexture.transform.parent = GuiTextuerHolder.transform.parent.transform;
 
@@ -278,7 +278,7 @@ public class JMoreGameList : MonoBehaviour {
     #region Exit Image
 
     IEnumerator CreateExitImage() {
-        GameObject exitObj = Instantiate(GuiTextuerHolder) as GameObject;
+        GameObject exitObj = Instantiate(GuiTextuerHolder);
         exitTexture = exitObj.GetComponent<GUITexture>();
         exitTexture.transform.parent = GuiTextuerHolder.transform.parent.transform;
 
@@ -342,7 +342,7 @@ public class JMoreGameList : MonoBehaviour {
         GameObject lastGO = null;
         moreGameSprite = new Sprite[_UnInstalledList.Count];
         for (int i = 1; i <= _UnInstalledList.Count; i++) {
-            GameObject mObj = Instantiate(MObj) as GameObject;
+            GameObject mObj = Instantiate(MObj);
             mObj.name = "MoreGame" + i;
             mObj.transform.parent = MObj.transform.parent;
             mObj.transform.localPosition = MObj.transform.localPosition;

@@ -60,7 +60,7 @@ public class MoreGame2017 : MonoBehaviour
 		string featureImage_comid = node_FeatureImage.Attributes.GetNamedItem("comId").Value;
 		string featureImage_appextraname = node_FeatureImage.Attributes.GetNamedItem("appextraname").Value;
 		string marketUrl_featureImage = market_Link + featureImage_comid + featureImage_id;
-		GameObject featureObj = (GameObject)Instantiate(GuiTextuerHolder);
+		GameObject featureObj = Instantiate(GuiTextuerHolder);
 		featureTexture = featureObj.GetComponent<GUITexture>();
 		featureTexture.transform.parent = GuiTextuerHolder.transform.parent.transform;
 		featureMarketUrl = marketUrl_featureImage;
@@ -78,7 +78,7 @@ public class MoreGame2017 : MonoBehaviour
 			string appextraname = node.Attributes.GetNamedItem("appextraname").Value;
 			string marketUrl = market_Link + comId + gamid;
 
-			GameObject newMoreGui = (GameObject)Instantiate(GuiTextuerHolder);
+			GameObject newMoreGui = Instantiate(GuiTextuerHolder);
 			moreGamesTextues[i] = newMoreGui.GetComponent<GUITexture>();
 			newMoreGui.transform.parent = GuiTextuerHolder.transform.parent.transform;
 			yield return StartCoroutine(LoadTexture(moreGamesTextues[i], images_Link + gamid + appextraname + ".jpg"));
@@ -97,7 +97,7 @@ public class MoreGame2017 : MonoBehaviour
 		string extraNameForExitPic = nodeExit.Attributes.GetNamedItem("appextraname").Value;
 
 		string marketUrl_Exit = market_Link + comId_Exit + gamid_Exit;
-		GameObject exitObj = (GameObject)Instantiate(GuiTextuerHolder);
+		GameObject exitObj = Instantiate(GuiTextuerHolder);
 		exitTexture = exitObj.GetComponent<GUITexture>();
 		exitTexture.transform.parent = GuiTextuerHolder.transform.parent.transform;
 		exitMarketUrl = marketUrl_Exit;
@@ -164,7 +164,7 @@ public class MoreGame2017 : MonoBehaviour
 		GameObject prevMoreGame = null;
 		for (int i = 1; i < noOfMoreGames; i++)
 		{
-			GameObject newMoreGame = (GameObject)Instantiate(MObj);
+			GameObject newMoreGame = Instantiate(MObj);
 			newMoreGame.name = "MoreGame" + i;
 			newMoreGame.transform.parent = MObj.transform.parent;
 			newMoreGame.transform.localPosition = MObj.transform.localPosition;
@@ -237,7 +237,7 @@ public class MoreGame2017 : MonoBehaviour
 
 	IEnumerator CreateMoreGamesStuff()
 	{
-		GameObject newMoreGui = (GameObject)Instantiate(GuiTextuerHolder);
+		GameObject newMoreGui = Instantiate(GuiTextuerHolder);
 		moreGamesTextues[moreGameStartingIndex] = newMoreGui.GetComponent<GUITexture>();
 		newMoreGui.transform.parent = GuiTextuerHolder.transform.parent.transform;
 		yield return StartCoroutine(LoadTexture(moreGamesTextues[moreGameStartingIndex], images_Link + moreGamesList[moreGameStartingIndex - 1].gameId + moreGamesList[moreGameStartingIndex - 1].appExtraImageName + ".jpg"));

@@ -8,7 +8,7 @@ public class SplashLoader : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Stretches the background to the full screen size at start.
-		bg.pixelInset = new Rect (0, 0, (float)Screen.width, (float)Screen.height);
+		bg.pixelInset = new Rect (0, 0, Screen.width, Screen.height);
 		StartCoroutine (LoadMenu ());
 	}
 

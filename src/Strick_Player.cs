@@ -232,7 +232,7 @@ public class Strick_Player : MonoBehaviour
         // The ray runs along rayPoint's local right for attackDistance.
         Vector3 startRayPoint = rayPoint.transform.TransformDirection(Vector2.right) * attackDistance;
         Debug.DrawRay(rayPoint.transform.position, startRayPoint, Color.green);
-        RaycastHit2D hit = Physics2D.Raycast((Vector2)rayPoint.transform.position, (Vector2)startRayPoint, attackDistance, layerMask);
+        RaycastHit2D hit = Physics2D.Raycast(rayPoint.transform.position, startRayPoint, attackDistance, layerMask);
         if (hit.collider != null)
         {
             stopForAttacking = true;
