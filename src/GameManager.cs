@@ -494,8 +494,7 @@ public class GameManager : MonoBehaviour {
 		airfoce.transform.localPosition = airForceObj [0].transform.localPosition;
 		airfoce.transform.localScale = airForceObj [0].transform.localScale;
 		airfoce.SetActive (true);
-		var rect = airfoce.GetComponent<RectTransform> ();
-		currentForceToDrag = rect;
+		currentForceToDrag = airfoce.GetComponent<RectTransform> ();
 	}
 
 	void HideInGameContent()

@@ -147,9 +147,6 @@ public class JAllCalls : MonoBehaviour {
 	/// </summary>
 	public void SetGPlus(float x,float y)
 	{
-		// These locals are computed but the passed x and y are what reach SetGPlus.
-		float tx = Screen.width * 0.005f;
-		float ty = Screen.height * 0.9f;
 		if (JGameServices.instance) 
 		{
 			JGameServices.instance.SetGPlus(x, y);
