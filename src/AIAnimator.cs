@@ -62,8 +62,8 @@ public class AIAnimator : MonoBehaviour {
 	}
 
 
-	IEnumerator AnimateByDelay(Sprite[] _clip, bool isLoop, string cA) {
-		currentAnimName = cA;
+	IEnumerator AnimateByDelay(Sprite[] _clip, bool isLoop, string animName) {
+		currentAnimName = animName;
 		for(int i = 0; i < _clip.Length; i++) {
 			_renderer.sprite = _clip[i];
 			// Each frame lasts animationSpeed seconds, e.g. 8 frames at 0.1 makes a 0.8 second
@@ -73,7 +73,7 @@ public class AIAnimator : MonoBehaviour {
 		if(isLoop) {
 			// A frame passes before the restart, so an empty clip waits instead of recursing.
 			yield return null;
-			StartCoroutine(AnimateByDelay(_clip, true, cA));
+			StartCoroutine(AnimateByDelay(_clip, true, animName));
 		} else {
 			// The die clip holds on its last frame rather than returning to idle.
 			if(_AnimType == AnimationType.die) {

@@ -39,14 +39,14 @@ public class AISpawnHandler : MonoBehaviour {
 			// IsAnyAIActive returns false when it finds an inactive enemy, giving its index for
 			// reuse.
 			if(IsAnyAIActive(out _availableAIIndex) == false) {
-				int val = UnityEngine.Random.Range(0, allAiPath.Length);
-				_allEnemyies[_availableAIIndex].currentPath = allAiPath[val];
-				_allEnemyies[_availableAIIndex]._path = allAiPath[val]._path[0].transform;
+				int path = UnityEngine.Random.Range(0, allAiPath.Length);
+				_allEnemyies[_availableAIIndex].currentPath = allAiPath[path];
+				_allEnemyies[_availableAIIndex]._path = allAiPath[path]._path[0].transform;
 				_allEnemyies[_availableAIIndex].ReSetProperties();
 				// Reset must run before health and position are restored and the object is
 				// reactivated.
 				_allEnemyies[_availableAIIndex]._healthHandler.currentHealth = 100.0f;
-				_allEnemyies[_availableAIIndex].transform.position = allAiPath[val]._SpawnPoint.transform.position;
+				_allEnemyies[_availableAIIndex].transform.position = allAiPath[path]._SpawnPoint.transform.position;
 				_allEnemyies[_availableAIIndex].gameObject.SetActive(true);
 			} else {
 				int path = UnityEngine.Random.Range(0, allAiPath.Length);
@@ -96,16 +96,16 @@ public class AISpawnHandler : MonoBehaviour {
 	/// Returns false with the index of the first inactive enemy, or true with -1 when every enemy
 	/// is active or the list is empty.
 	/// </summary>
-	public bool IsAnyAIActive(out int detectedBullet) {
+	public bool IsAnyAIActive(out int detectedAI) {
 		int aiIndex = 0;
 		foreach(Strike_AI _ai in _allEnemyies) {
 			if(_ai.gameObject.activeInHierarchy == false) {
-				detectedBullet = aiIndex;
+				detectedAI = aiIndex;
 				return false;
 			}
 			aiIndex++;
 		}
-		detectedBullet = -1;
+		detectedAI = -1;
 		return true;
 	}
 		

@@ -7,7 +7,7 @@ public class JAdController : MonoBehaviour
 	public static JAdController instance;
 	[HideInInspector]
 	public string fbImageLink = "https://images.example/allurl-mg/";
-	XmlNode node1;
+	XmlNode adsNode;
 
 	private string[] nodeVal = new string[9];
 	private string[] nodeTime = new string[4];
@@ -78,23 +78,23 @@ public class JAdController : MonoBehaviour
 			xmldoc.LoadXml(www.text);
 			GetComponent<BigAd2017>().Initialize(xmldoc);
 			GetComponent<JMoreGameList>().Initialize(xmldoc);
-			node1 = xmldoc.SelectNodes("GameName/ads")[0];
-			nodeVal[0] = node1.Attributes.GetNamedItem("menu").Value;
-			nodeVal[1] = node1.Attributes.GetNamedItem("levelsel").Value;
-			nodeVal[2] = node1.Attributes.GetNamedItem("levelcom").Value;
-			nodeVal[3] = node1.Attributes.GetNamedItem("levelfail").Value;
-			nodeVal[4] = node1.Attributes.GetNamedItem("levelpas").Value;
-			nodeVal[5] = node1.Attributes.GetNamedItem("gamewin").Value;
-			nodeVal[6] = node1.Attributes.GetNamedItem("adc").Value;
-			nodeVal[7] = node1.Attributes.GetNamedItem("adtime").Value;
-			nodeVal[8] = node1.Attributes.GetNamedItem("adctime").Value;
-			upgradepage = node1.Attributes.GetNamedItem("upgradepage").Value;
-			storepage = node1.Attributes.GetNamedItem("storepage").Value;
+			adsNode = xmldoc.SelectNodes("GameName/ads")[0];
+			nodeVal[0] = adsNode.Attributes.GetNamedItem("menu").Value;
+			nodeVal[1] = adsNode.Attributes.GetNamedItem("levelsel").Value;
+			nodeVal[2] = adsNode.Attributes.GetNamedItem("levelcom").Value;
+			nodeVal[3] = adsNode.Attributes.GetNamedItem("levelfail").Value;
+			nodeVal[4] = adsNode.Attributes.GetNamedItem("levelpas").Value;
+			nodeVal[5] = adsNode.Attributes.GetNamedItem("gamewin").Value;
+			nodeVal[6] = adsNode.Attributes.GetNamedItem("adc").Value;
+			nodeVal[7] = adsNode.Attributes.GetNamedItem("adtime").Value;
+			nodeVal[8] = adsNode.Attributes.GetNamedItem("adctime").Value;
+			upgradepage = adsNode.Attributes.GetNamedItem("upgradepage").Value;
+			storepage = adsNode.Attributes.GetNamedItem("storepage").Value;
 			timeToLoad = int.Parse(nodeVal[7]);
 			timeToLoadAdc = int.Parse(nodeVal[8]);
-			nodeTime[0] = node1.Attributes.GetNamedItem("ctime").Value;
-			nodeTime[1] = node1.Attributes.GetNamedItem("utime").Value;
-			nodeTime[2] = node1.Attributes.GetNamedItem("utime").Value;
+			nodeTime[0] = adsNode.Attributes.GetNamedItem("ctime").Value;
+			nodeTime[1] = adsNode.Attributes.GetNamedItem("utime").Value;
+			nodeTime[2] = adsNode.Attributes.GetNamedItem("utime").Value;
 			timeToC = int.Parse(nodeTime[0]);
 			timeToU = int.Parse(nodeTime[1]);
 			timeToAmz = int.Parse(nodeTime[2]);

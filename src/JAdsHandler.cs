@@ -9,7 +9,7 @@ public class JAdsHandler : MonoBehaviour {
     public static JAdsHandler instance;
     private BigAd2017 _bigAd2017;
     private SmallAd2017 _smallAd2017;
-    private JMoreGameList _moreGame2017;
+    private JMoreGameList _moreGameList;
     [HideInInspector]
     public bool isShowing;
     [HideInInspector]
@@ -33,7 +33,7 @@ public class JAdsHandler : MonoBehaviour {
         instance = this;
         _bigAd2017 = GetComponent<BigAd2017>();
         _smallAd2017 = GetComponent<SmallAd2017>();
-        _moreGame2017 = GetComponent<JMoreGameList>();
+        _moreGameList = GetComponent<JMoreGameList>();
     }
 
     void Start() {
@@ -51,7 +51,7 @@ public class JAdsHandler : MonoBehaviour {
     /// the exit page off.
     /// </summary>
     public void ShowExitPage() {
-        if (!_moreGame2017.isExitPicReady || showExit == 0)
+        if (!_moreGameList.isExitPicReady || showExit == 0)
             return;
         HideAllToShow();
         exitPage.SetActive(true);
@@ -62,7 +62,7 @@ public class JAdsHandler : MonoBehaviour {
     }
 
     public void ShowExitPage2() {
-        if (!_moreGame2017.isMoreGameReady || showMoreGames == 0)
+        if (!_moreGameList.isMoreGameReady || showMoreGames == 0)
             return;
         HideAllToShow();
         exitpage2.SetActive(true);
@@ -159,7 +159,7 @@ public class JAdsHandler : MonoBehaviour {
     public void ShowMoreGame() {
         // When the list is not ready or turned off, the developer store page opens instead, so the
         // button always does something.
-        if (!_moreGame2017.isMoreGameReady || showMoreGames == 0) {
+        if (!_moreGameList.isMoreGameReady || showMoreGames == 0) {
             Application.OpenURL("https://play.google.com/store/apps/developer?id=mellanex");
             return;
         }

@@ -141,13 +141,13 @@ public class MoreGame2017 : MonoBehaviour
 
 	IEnumerator LoadTexture(GUITexture texture, string imglink)
 	{
-		WWW www2 = new WWW(imglink);
-		yield return www2;
-		if (www2.error == null)
+		WWW www = new WWW(imglink);
+		yield return www;
+		if (www.error == null)
 		{
-			texture.texture = www2.texture;
+			texture.texture = www.texture;
 		}
-		www2.Dispose();
+		www.Dispose();
 	}
 
 	void AddToScroller()
@@ -225,9 +225,9 @@ public class MoreGame2017 : MonoBehaviour
 	}
 	void ConvertTextureToSprite(Texture2D fromTexture, out Sprite toSprite)
 	{
-		Rect rects = new Rect(0f, 0f, fromTexture.width, fromTexture.height);
-		Vector2 pivots = new Vector2(0.5f, 0.5f);
-		toSprite = Sprite.Create(fromTexture, rects, pivots);
+		Rect rect = new Rect(0f, 0f, fromTexture.width, fromTexture.height);
+		Vector2 pivot = new Vector2(0.5f, 0.5f);
+		toSprite = Sprite.Create(fromTexture, rect, pivot);
 	}
 
 	void Update()

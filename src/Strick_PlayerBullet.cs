@@ -88,15 +88,15 @@ public class Strick_PlayerBullet : MonoBehaviour
     /// </summary>
     public bool IsAnyBulletActive(out int detectedBullet)
     {
-        int a = 0;
+        int bulletIndex = 0;
         foreach (P_Bullet item in _availablebullets)
         {
             if (!item.isActive)
             {
-                detectedBullet = a;
+                detectedBullet = bulletIndex;
                 return false;
             }
-            a++;
+            bulletIndex++;
         }
 
         detectedBullet = -1;
